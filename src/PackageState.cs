@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Explicit values keep serialized data stable if members are reordered.
+/// </summary>
+[Serializable]
+public enum PackageState {
+    none = 0,
+    collected = 1,
+    thrown = 2,
+}
