@@ -87,9 +87,8 @@ public class GameManager : MonoBehaviour
     {
         _currentEvilRootCount--;
         _eveilDefeted++;
-        // Every defeat from the 15th on calls SpawnBoss, so the spawn sequence repeats on each
-        // later defeat.
-        if (_eveilDefeted >= 15)
+        // Only the 15th defeat calls SpawnBoss, so the spawn sequence runs once.
+        if (_eveilDefeted == 15)
             SpawnBoss();
     }
 

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 [Serializable]
 public enum PackageState {
-    none = 0,
+    free = 0,
     collected = 1,
     thrown = 2,
 }

@@ -8,10 +8,7 @@ public class SettingsManager : MonoBehaviour
 {
     public Action QualityChanged;
 
-    /// <summary>
-    /// The instance property is per object, so each new copy sees it unset.
-    /// </summary>
-    public SettingsManager I { get; private set; }
+    public static SettingsManager I { get; private set; }
 
     private void Awake()
     {

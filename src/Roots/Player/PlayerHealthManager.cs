@@ -4,7 +4,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Roots.Player.Health;
 using BelviLin.FirstPersonController;
 
 namespace Roots.Player {
