@@ -51,6 +51,7 @@ namespace UnityEngine
         {
             if (type == typeof(string)) return json.GetString();
             if (type.IsEnum) return Enum.Parse(type, json.GetString());
+            if (type == typeof(bool)) return json.GetBoolean();
             if (type.IsPrimitive) return Convert.ChangeType(json.GetDouble(), type);
             if (typeof(Object).IsAssignableFrom(type))
             {

@@ -1,0 +1,45 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// Loads the example's scenes and plays them as the host does.
+internal static class Game
+{
+    public static void Menu()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        Host.Frame();
+    }
+
+    // The game scene, started, the player's view level.
+    public static void Start()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(1);
+        Host.Frame();
+        Click("Start");
+    }
+
+    public static void Click(string name)
+    {
+        GameObject.Find(name).GetComponent<Button>().OnPointerClick(new PointerEventData());
+        Host.Frame();
+    }
+
+    public static void Key(KeyCode key)
+    {
+        Host.Tap(key);
+        Host.Frame();
+        Host.Frame();
+    }
+
+    public static string Text(string name) => GameObject.Find(name)?.GetComponent<TMP_Text>().text;
+
+    public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+
+    public static GameObject Player => GameObject.FindWithTag("Player");
+}
