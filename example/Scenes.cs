@@ -18,11 +18,13 @@ public static class Scenes
 {
     private static GameObject _particles;
     private static GameObject _package;
+    private static AudioMixer _mixer;
 
     // A fresh player with the game's prefabs served and both scenes in the build list.
     public static void Register()
     {
         Host.Reset();
+        _mixer = new AudioMixer { name = "MainMixer" };
         _particles = Host.Prefab("Particles");
         _particles.AddComponent<ParticleSystem>();
         _package = BuildPackage();
@@ -146,7 +148,7 @@ public static class Scenes
         Text(canvas, "Title", "Roots");
         var volume = Make("Volume", canvas, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
         volume.onValueChanged.AddListener(menu.ChangeAudioVolume);
-        Set(menu, "mixer", new AudioMixer { name = "MainMixer" }, "volumeSlider", volume,
+        Set(menu, "mixer", _mixer, "volumeSlider", volume,
             "qualityLowBtn", Button(canvas, "Low", () => menu.SwitchQuality(0)),
             "qualityMediumBtn", Button(canvas, "Medium", () => menu.SwitchQuality(1)),
             "qualityHighBtn", Button(canvas, "High", () => menu.SwitchQuality(2)));

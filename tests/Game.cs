@@ -24,6 +24,32 @@ internal static class Game
         Click("Start");
     }
 
+    // The example's scenes plus a scene "Test" that the test builds, loaded.
+    public static void Scene(System.Action build)
+    {
+        Scenes.Register();
+        Host.AddScene("Test", build);
+        SceneManager.LoadScene("Test");
+        Host.Frame();
+    }
+
+    // What the code under test writes to standard output.
+    public static string Output(System.Action action)
+    {
+        var writer = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return writer.ToString();
+    }
+
     public static void Click(string name)
     {
         GameObject.Find(name).GetComponent<Button>().OnPointerClick(new PointerEventData());
@@ -34,6 +60,12 @@ internal static class Game
     {
         Host.Tap(key);
         Host.Frame();
+        Host.Frame();
+    }
+
+    public static void Turn(float x, float y)
+    {
+        Host.Mouse(x, y);
         Host.Frame();
     }
 
