@@ -69,6 +69,13 @@ internal static class Game
         Host.Frame();
     }
 
+    // Turns to the shop computer behind the start point and opens it.
+    public static void OpenShop()
+    {
+        Turn(90, 0);
+        Key(KeyCode.E);
+    }
+
     public static string Text(string name) => GameObject.Find(name)?.GetComponent<TMP_Text>().text;
 
     public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
