@@ -12,9 +12,6 @@ using Xunit;
 
 public class DataTests
 {
-    private static AudioSource Source(GameObject holder, SoundType type) =>
-        holder.GetComponentsInChildren<AudioSource>().FirstOrDefault(s => s.clip?.name == type.ToString());
-
     [Fact]
     public void SoundPlayersPlayStopAndPauseFromTheirLibraries()
     {
@@ -22,7 +19,7 @@ public class DataTests
         var player = Game.Player.GetComponent<EntitySoundPlayer>();
 
         player.PlaySound(SoundType.FootstepWood);
-        AudioSource wood = Source(Game.Player, SoundType.FootstepWood);
+        AudioSource wood = Game.Source(Game.Player, SoundType.FootstepWood);
         Assert.True(wood.isPlaying);
         Assert.InRange(wood.volume, 0.9f, 1.1f);
         Assert.InRange(wood.pitch, 0.9f, 1.1f);
@@ -30,14 +27,14 @@ public class DataTests
         player.StopSound(SoundType.FootstepWood);
         Assert.False(wood.isPlaying);
         player.PlaySound(SoundType.BossLaser);
-        Assert.Null(Source(Game.Player, SoundType.BossLaser));
+        Assert.Null(Game.Source(Game.Player, SoundType.BossLaser));
 
         GameObject global = GlobalSoundPlayer.I.gameObject;
-        AudioSource music = Source(global, SoundType.LevelMusic);
+        AudioSource music = Game.Source(global, SoundType.LevelMusic);
         Assert.True(music.isPlaying && music.loop);
         GlobalSoundPlayer.I.PlaySound(SoundType.GotFartCannon, false, new[] { SoundType.LevelMusic }, 2.5f);
         Assert.False(music.isPlaying);
-        Assert.True(Source(global, SoundType.GotFartCannon).isPlaying);
+        Assert.True(Game.Source(global, SoundType.GotFartCannon).isPlaying);
         Host.Run(2.4f);
         Assert.False(music.isPlaying);
         Host.Run(0.2f);

@@ -76,6 +76,47 @@ internal static class Game
         Key(KeyCode.E);
     }
 
+    public static Camera Camera => Player.GetComponentInChildren<Camera>();
+
+    // Turns body and camera toward a point with the mouse, as a player would.
+    public static void Aim(Vector3 target)
+    {
+        Vector3 d = target - Camera.transform.position;
+        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+        float pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
+        float turn = (yaw - Player.transform.eulerAngles.y + 540) % 360 - 180;
+        Turn(turn / 2, (Pitch - pitch) / 2);
+    }
+
+    // Degrees below the horizon.
+    public static float Pitch => (Camera.transform.localRotation.eulerAngles.x + 180) % 360 - 180;
+
+    public static void Hold(KeyCode key, float seconds)
+    {
+        Host.Press(key);
+        Host.Run(seconds);
+        Host.Release(key);
+    }
+
+    // Runs frames until the condition holds, within the game seconds given; real time passes too.
+    public static void Until(System.Func<bool> condition, float seconds)
+    {
+        float end = Time.unscaledTime + seconds;
+        while (!condition() && Time.unscaledTime < end)
+        {
+            Host.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        Xunit.Assert.True(condition());
+    }
+
+    public static AudioSource Source(GameObject holder, SoundPlayer.SoundType type) =>
+        holder.GetComponentsInChildren<AudioSource>().FirstOrDefault(s => s.clip?.name == type.ToString());
+
+    public static Roots.Inventory.InventorySO Inventory => Resources.Load<Roots.Inventory.InventorySO>("inventory");
+
+    public static void Own(Roots.Inventory.InventoryItemType type) => Inventory.itemList.First(i => i.itemType == type).purchased = true;
+
     public static string Text(string name) => GameObject.Find(name)?.GetComponent<TMP_Text>().text;
 
     public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();

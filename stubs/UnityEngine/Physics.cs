@@ -162,7 +162,8 @@ namespace UnityEngine
             return false;
         }
 
-        // Puts the collider on the highest top it crossed since oldBottom; true when it landed.
+        // Puts the collider on the highest top that it came down on, or sank into less deep than any
+        // other way out (as when a controller grows taller); true when it landed.
         internal static bool Land(Collider body, float oldBottom)
         {
             body.Box(out Vector3 min, out Vector3 max);
@@ -171,9 +172,12 @@ namespace UnityEngine
             {
                 if (c.isTrigger || c.gameObject == body.gameObject) continue;
                 c.Box(out Vector3 cMin, out Vector3 cMax);
-                bool below = min.x < cMax.x && cMin.x < max.x && min.z < cMax.z && cMin.z < max.z
-                    && oldBottom >= cMax.y - 0.05f && min.y <= cMax.y + Skin;
-                if (below && (top == null || cMax.y > top)) top = cMax.y;
+                if (!(min.x < cMax.x && cMin.x < max.x && min.z < cMax.z && cMin.z < max.z)) continue;
+                float up = cMax.y - min.y;
+                float side = System.Math.Min(System.Math.Min(max.x - cMin.x, cMax.x - min.x), System.Math.Min(max.z - cMin.z, cMax.z - min.z));
+                bool landed = oldBottom >= cMax.y - 0.05f && up >= -Skin;
+                bool sunk = up > 0 && up < max.y - cMin.y && up < side;
+                if ((landed || sunk) && (top == null || cMax.y > top)) top = cMax.y;
             }
             if (top == null) return false;
             body.transform.position += new Vector3(0, top.Value - min.y, 0);
