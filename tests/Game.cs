@@ -98,11 +98,13 @@ internal static class Game
         Host.Release(key);
     }
 
-    // Runs frames until the condition holds, within the game seconds given; real time passes too.
+    // Runs frames until the condition holds, or until both the game seconds and as many real seconds
+    // have passed (a Task.Delay counts real time).
     public static void Until(System.Func<bool> condition, float seconds)
     {
         float end = Time.unscaledTime + seconds;
-        while (!condition() && Time.unscaledTime < end)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition() && (Time.unscaledTime < end || clock.Elapsed.TotalSeconds < seconds))
         {
             Host.Frame();
             System.Threading.Thread.Sleep(1);
