@@ -41,14 +41,28 @@ public class DataTests
         Assert.True(music.isPlaying);
     }
 
-    [Fact]
-    public void PlayerPrefsAreReadBackFromTheFileInALaterRun()
+    // Runs a test with the prefs file in a folder of its own.
+    private static void WithPrefsFolder(Action test)
     {
         string folder = Path.Combine(Path.GetTempPath(), "roots-prefs-" + Guid.NewGuid());
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         try
         {
             Host.Reset();
+            test();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void PlayerPrefsAreReadBackFromTheFileInALaterRun()
+    {
+        WithPrefsFolder(() =>
+        {
             PlayerPrefsManager.I.SavePref(new Pref<string> { PrefName = "Name", PrefValue = "Root" });
             PlayerPrefsManager.I.SavePref(new Pref<int> { PrefName = "Roots", PrefValue = 7 });
             PlayerPrefsManager.I.SavePref(new Pref<float> { PrefName = "Volume", PrefValue = 0.25f });
@@ -61,22 +75,14 @@ public class DataTests
             Assert.Equal(0.25f, PlayerPrefsManager.I.LoadPref("Volume", 1f));
             Assert.Equal(3, PlayerPrefsManager.I.LoadPref("Missing", 3));
             Assert.False(UnityEngine.PlayerPrefs.HasKey("Flag"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
+        });
     }
 
     [Fact]
     public void OptionsSetTheMasterVolumeInDecibels()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "roots-prefs-" + Guid.NewGuid());
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
-        try
+        WithPrefsFolder(() =>
         {
-            Host.Reset();
             var mixer = (AudioMixer)typeof(OptionsManager).GetField("audioMixer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(OptionsManager.I);
             float Master()
@@ -94,12 +100,7 @@ public class DataTests
             Assert.Equal(0f, Master());
             OptionsManager.I.VolumeChanged("Volume_Master", 0);
             Assert.Equal(-80f, Master());
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
-        }
+        });
     }
 
     [Fact]

@@ -58,17 +58,17 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1;
         public bool useGravity { get; set; } = true;
 
+        private Vector3 _velocity;
         private Vector3 _force;
 
         public void AddForce(Vector3 force) => _force += force;
 
         internal void Step(float dt)
         {
-            velocity += (_force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+            _velocity += (_force / mass + (useGravity ? Physics.Gravity : Vector3.zero)) * dt;
             _force = Vector3.zero;
             Collider own = GetComponent<Collider>();
             float oldBottom = 0;
@@ -77,9 +77,9 @@ namespace UnityEngine
                 own.Box(out Vector3 min, out _);
                 oldBottom = min.y;
             }
-            transform.position += velocity * dt;
+            transform.position += _velocity * dt;
             // A falling body stops on top of what it lands on.
-            if (velocity.y < 0 && own != null && Physics.Land(own, oldBottom)) velocity = Vector3.zero;
+            if (_velocity.y < 0 && own != null && Physics.Land(own, oldBottom)) _velocity = Vector3.zero;
         }
     }
 
@@ -91,14 +91,12 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
     {
         private const float Skin = 1e-4f;
-        public static Vector3 gravity => new Vector3(0, -9.81f, 0);
+        internal static readonly Vector3 Gravity = new Vector3(0, -9.81f, 0);
 
         private static readonly HashSet<(Collider, Collider)> Contacts = new HashSet<(Collider, Collider)>();
 
@@ -142,7 +140,7 @@ namespace UnityEngine
                 float d = Enter(ray.origin, ray.direction, min, max);
                 if (d < 0 || d > maxDistance || d >= best) continue;
                 best = d;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }

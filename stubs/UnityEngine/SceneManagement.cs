@@ -14,11 +14,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(Engine.SceneInfo info)
         {
             name = info?.Name;
-            buildIndex = info?.Index ?? -1;
         }
 
         public string name { get; }
-        public int buildIndex { get; }
     }
 
     public static class SceneManager
