@@ -172,6 +172,8 @@ public class FightTests
         Assert.NotNull(GameObject.Find("LoseScreen"));
         Assert.Equal(0, Time.timeScale);
         Assert.False(Game.Player.GetComponent<FirstPersonController>().canMove);
+        Host.Run(1);
+        Assert.NotNull(GameObject.Find("DamageIndicator"));
     }
 
     [Fact]
