@@ -12,8 +12,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
 
         internal abstract void Box(out Vector3 min, out Vector3 max);
-
-        internal bool Live => enabled && this && gameObject._scene != null && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider : Collider
@@ -100,8 +98,7 @@ namespace UnityEngine
 
         private static readonly HashSet<(Collider, Collider)> Contacts = new HashSet<(Collider, Collider)>();
 
-        private static IEnumerable<Collider> Colliders() =>
-            Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Collider>()).Where(c => c.Live).ToList();
+        private static List<Collider> Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 
         private static bool Inside(Vector3 p, Vector3 min, Vector3 max) =>
             p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
@@ -184,11 +181,8 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Rigidbody>()).ToList())
-            {
-                body.Step(dt);
-            }
-            List<Collider> colliders = Colliders().ToList();
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) body.Step(dt);
+            List<Collider> colliders = Colliders();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -215,14 +209,15 @@ namespace UnityEngine
 
         private static void Message(Collider a, Collider b, string message, bool collision)
         {
-            foreach (Component c in a.gameObject._components.ToList())
+            void Send(Collider to, Collider other)
             {
-                if (c._awoken) Engine.Send(c, message, collision ? new Collision { gameObject = b.gameObject } : b);
+                foreach (Component c in to.gameObject._components.ToList())
+                {
+                    if (c._awoken) Engine.Send(c, message, collision ? new Collision { gameObject = other.gameObject } : other);
+                }
             }
-            foreach (Component c in b.gameObject._components.ToList())
-            {
-                if (c._awoken) Engine.Send(c, message, collision ? new Collision { gameObject = a.gameObject } : a);
-            }
+            Send(a, b);
+            Send(b, a);
         }
     }
 }
