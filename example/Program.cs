@@ -72,9 +72,15 @@ public static class Program
         }
     }
 
+    // The scene, then what the screen would show: texts, sliders, greyed-out buttons and where the player is.
     private static void Print()
     {
         var texts = UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.enabled).Select(t => $"{t.name}={t.text}");
-        Console.WriteLine(string.Join(" | ", new[] { SceneManager.GetActiveScene().name }.Concat(texts)));
+        var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.enabled).Select(s => FormattableString.Invariant($"{s.name}={s.value:0.##}"));
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && !b.interactable).Select(b => $"{b.name}=off");
+        GameObject player = GameObject.FindWithTag("Player");
+        var where = player == null ? new string[0] : new[] { FormattableString.Invariant(
+            $"Player=({player.transform.position.x:F1}, {player.transform.position.y:F1}, {player.transform.position.z:F1}) facing {player.transform.eulerAngles.y:0}") };
+        Console.WriteLine(string.Join(" | ", new[] { SceneManager.GetActiveScene().name }.Concat(texts).Concat(sliders).Concat(buttons).Concat(where)));
     }
 }

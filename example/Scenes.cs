@@ -147,6 +147,9 @@ public static class Scenes
         var menu = canvas.GetComponent<MenuManager>();
         Text(canvas, "Title", "Roots");
         var volume = Make("Volume", canvas, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        // The mixer's Master, in decibels.
+        volume.minValue = -80;
+        volume.maxValue = 0;
         volume.onValueChanged.AddListener(menu.ChangeAudioVolume);
         Set(menu, "mixer", _mixer, "volumeSlider", volume,
             "qualityLowBtn", Button(canvas, "Low", () => menu.SwitchQuality(0)),
@@ -225,6 +228,7 @@ public static class Scenes
     {
         GameObject player = Make("Player", null, new Vector3(0, 1, 0), typeof(CharacterController), typeof(AudioSource), typeof(EntitySoundPlayer));
         player.tag = "Player";
+        player.GetComponent<AudioSource>().clip = new AudioClip { name = "PlayerDmg" };
         Set(player.GetComponent<EntitySoundPlayer>(), "soundLibraryToLoad", "Player");
         Transform camera = Make("Camera", player.transform, new Vector3(0, 0.6f, 0), typeof(Camera)).transform;
         Set(player.AddComponent<FirstPersonController>(), "interactionRayPoint", new Vector3(0.5f, 0.5f, 0), "interactionDistance", 3f,
@@ -259,8 +263,10 @@ public static class Scenes
     private static void BuildHud(Transform canvas, GameManager game)
     {
         GameObject hud = Make("HUD", canvas, typeof(RectTransform), typeof(InteractionUI));
-        Set(hud.GetComponent<InteractionUI>(), "notationText", Text(hud.transform, "Notation"),
-            "pullSlider", Make("PullSlider", hud.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>());
+        var pull = Make("PullSlider", hud.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        // Root's pull value runs to 100.
+        pull.maxValue = 100;
+        Set(hud.GetComponent<InteractionUI>(), "notationText", Text(hud.transform, "Notation"), "pullSlider", pull);
 
         GameObject screens = Make("ExitScreens", canvas, typeof(RectTransform), typeof(ExitLevelScreen));
         var exit = screens.GetComponent<ExitLevelScreen>();

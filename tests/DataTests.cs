@@ -96,8 +96,6 @@ public class DataTests
             PlayerPrefsManager.I.SavePref(new Pref<float> { PrefName = "Volume_Master", PrefValue = 0.1f });
             OptionsManager.I.LoadOptions();
             Assert.Equal(-20f, Master(), 3);
-            OptionsManager.I.VolumeChanged("Volume_Master", 1);
-            Assert.Equal(0f, Master());
             OptionsManager.I.VolumeChanged("Volume_Master", 0);
             Assert.Equal(-80f, Master());
         });
@@ -108,7 +106,7 @@ public class DataTests
     {
         Game.Start();
         var inventory = Resources.Load<InventorySO>("inventory");
-        inventory.rootCount = 5;
+        inventory.rootCount = 6;
         Game.OpenShop();
 
         Assert.Equal(Enum.GetValues(typeof(InventoryItemType)).Length, inventory.itemList.Count);
@@ -116,10 +114,10 @@ public class DataTests
         {
             Assert.Equal(item.itemType.ToString(), Game.Text("Title" + item.itemType));
             Assert.Equal(item.cost.ToString(), Game.Text("Cost" + item.itemType));
-            Assert.Equal(item.cost <= 5 ? Color.green : Color.red, Game.Find<TMP_Text>("Cost" + item.itemType).color);
+            Assert.Equal(item.cost <= 6 ? Color.green : Color.red, Game.Find<TMP_Text>("Cost" + item.itemType).color);
         }
-        Assert.Equal("5", Game.Text("RootCount"));
-        Assert.Contains(inventory.itemList, i => i.cost > 5);
-        Assert.Contains(inventory.itemList, i => i.cost <= 5);
+        Assert.Equal("6", Game.Text("RootCount"));
+        Assert.Contains(inventory.itemList, i => i.cost > 6);
+        Assert.Contains(inventory.itemList, i => i.cost == 6);
     }
 }

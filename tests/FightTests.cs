@@ -71,6 +71,30 @@ public class FightTests
     }
 
     [Fact]
+    public void ToolHitsTheEvilRootAheadOfATurnedPlayerAndAShovelOnlyHurtsIt()
+    {
+        GrowEvilRoot();
+        EvilRootController root = EvilRoot;
+        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.growing, 6);
+        Game.Player.transform.position = new Vector3(-1.5f, 1, 3);
+        Game.Turn(45, 0);
+        // Where the shovel's box would reach if it did not turn with the player.
+        var behind = Object.Instantiate(Resources.Load<GameObject>("EvilRoot"), new Vector3(-1.2f, -0.8f, 4), Quaternion.identity)
+            .GetComponent<EvilRootController>();
+        Game.Own(InventoryItemType.Shovel);
+        Game.Key(KeyCode.Alpha1);
+        Host.Run(0.3f);
+        Game.Key(KeyCode.Mouse0);
+        Host.Run(0.3f);
+        Assert.Equal(3, Field<int>(root, "currentHealth"));
+        Assert.Equal(4, Field<int>(behind, "currentHealth"));
+
+        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
+        Host.Frame();
+        Assert.Equal(0.75f, root.GetComponentInChildren<Image>().fillAmount);
+    }
+
+    [Fact]
     public void EvilRootsSpawnOnlyWhenOnAndBelowTheMaximum()
     {
         Game.Start();
@@ -109,13 +133,16 @@ public class FightTests
         Host.Run(1);
         Assert.True(Game.Source(GlobalSoundPlayer.I.gameObject, SoundType.LevelMusic).isPlaying);
 
-        Host.Set(game.bossScript, "health", 2);
         Game.Own(InventoryItemType.Axe);
         Game.Player.transform.position = new Vector3(0, 1, 12.5f);
         Game.Key(KeyCode.Alpha2);
         Host.Run(0.3f);
         Game.Key(KeyCode.Mouse0);
         Host.Run(0.1f);
+        Assert.Equal(18, Field<int>(game.bossScript, "health"));
+        for (int i = 0; i < 8; i++) game.bossScript.Damage(2);
+        Assert.Null(GameObject.Find("WinScreen"));
+        game.bossScript.Damage(2);
         Assert.NotNull(GameObject.Find("WinScreen"));
         Assert.Equal(0, Time.timeScale);
         Assert.True(Cursor.visible);
@@ -138,7 +165,14 @@ public class FightTests
         Assert.Equal(-0.25f, game.boss.transform.position.y, 3);
         Assert.Equal("Bruised", Game.Text("HealthText"));
 
+        // The next stomp lands after the player has left.
+        Host.Run(2.2f);
+        Assert.True(game.boss.transform.position.y > 0);
         Game.Player.transform.position = new Vector3(0, 1, 0);
+        Host.Run(0.8f);
+        Assert.Equal(-0.25f, game.boss.transform.position.y, 3);
+        Assert.Equal("Bruised", Game.Text("HealthText"));
+
         Host.Run(1.5f);
         Assert.False(light.enabled);
         Host.Run(1);
@@ -154,6 +188,7 @@ public class FightTests
     {
         Game.Start();
         var health = Game.Player.GetComponent<PlayerHealthManager>();
+        var hurt = Game.Player.GetComponent<AudioSource>();
         Image icon = Game.Find<Image>("HealthIcon");
         Assert.Equal("Healthy", Game.Text("HealthText"));
         Assert.Equal(Color.green, icon.color);
@@ -163,17 +198,20 @@ public class FightTests
         Assert.Equal("Bruised", icon.sprite.name);
         Assert.Equal(Color.Lerp(Color.red, Color.green, 2 / 3f), icon.color);
         Assert.NotNull(GameObject.Find("DamageIndicator"));
+        Assert.True(hurt.isPlaying);
         Host.Run(0.6f);
         Assert.Null(GameObject.Find("DamageIndicator"));
+        Assert.False(hurt.isPlaying);
 
         health.DamagePlayer();
+        Assert.True(hurt.isPlaying);
         health.DamagePlayer();
         Assert.Equal("Dead", Game.Text("HealthText"));
         Assert.NotNull(GameObject.Find("LoseScreen"));
         Assert.Equal(0, Time.timeScale);
         Assert.False(Game.Player.GetComponent<FirstPersonController>().canMove);
-        Host.Run(1);
-        Assert.NotNull(GameObject.Find("DamageIndicator"));
+        health.DamagePlayer();
+        Assert.Equal("Dead", Game.Text("HealthText"));
     }
 
     [Fact]

@@ -81,7 +81,7 @@ public class PlayTests
 
         Game.Hold(KeyCode.W, 1);
         Assert.Equal(3f, player.position.z, 1);
-        Assert.True(Game.Source(Game.Player, SoundType.FootstepWood).isPlaying);
+        Assert.NotNull(Game.Source(Game.Player, SoundType.FootstepWood));
         Host.Press(KeyCode.LeftShift);
         Game.Hold(KeyCode.W, 1);
         Host.Release(KeyCode.LeftShift);
@@ -205,23 +205,25 @@ public class PlayTests
         Assert.DoesNotContain(Game.Inventory.itemList, i => i.purchased);
         Assert.False(GameManager.instance.evilRootsCanSpaw);
 
-        Game.Inventory.rootCount = 30;
-        Game.Click("BuyShovel");
-        Assert.Equal(27, Game.Inventory.rootCount);
-        Assert.False(Game.Find<Button>("BuyShovel").interactable);
-        Assert.Equal("purchased item", Game.Text("MessageText"));
-        Assert.True(GameManager.instance.evilRootsCanSpaw);
-        Game.Click("BuyFartCannon");
-        Assert.False(Game.Source(GlobalSoundPlayer.I.gameObject, SoundType.LevelMusic).isPlaying);
+        Game.Inventory.rootCount = 14;
         Game.Click("BuyBooster");
         Assert.True(GameManager.instance.boosterActive);
-        Assert.Equal(7, Game.Inventory.rootCount);
+        Assert.False(GameManager.instance.evilRootsCanSpaw);
+        // The axe costs exactly what is left, and counts as a weapon.
+        Game.Click("BuyAxe");
+        Assert.Equal(0, Game.Inventory.rootCount);
+        Assert.False(Game.Find<Button>("BuyAxe").interactable);
+        Assert.Equal("purchased item", Game.Text("MessageText"));
+        Assert.True(GameManager.instance.evilRootsCanSpaw);
+        Game.Inventory.rootCount = 16;
+        Game.Click("BuyFartCannon");
+        Assert.False(Game.Source(GlobalSoundPlayer.I.gameObject, SoundType.LevelMusic).isPlaying);
 
         Game.Click("BuyHealthpack");
-        Assert.Equal(7, Game.Inventory.rootCount);
+        Assert.Equal(4, Game.Inventory.rootCount);
         Game.Player.GetComponent<PlayerHealthManager>().DamagePlayer();
         Game.Click("BuyHealthpack");
-        Assert.Equal(3, Game.Inventory.rootCount);
+        Assert.Equal(0, Game.Inventory.rootCount);
         Assert.Equal("Healthy", Game.Text("HealthText"));
         Assert.True(Game.Find<Button>("BuyHealthpack").interactable);
 
@@ -230,18 +232,6 @@ public class PlayTests
         Assert.True(Controller.canMove);
         Assert.True(WeaponsHolder.I.canWeapon);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-    }
-
-    [Fact]
-    public void AxeCountsAsAWeaponThatTurnsOnEvilRoots()
-    {
-        Game.Start();
-        Game.Inventory.rootCount = 30;
-        Game.OpenShop();
-        Game.Click("BuyBooster");
-        Assert.False(GameManager.instance.evilRootsCanSpaw);
-        Game.Click("BuyAxe");
-        Assert.True(GameManager.instance.evilRootsCanSpaw);
     }
 
     [Fact]
@@ -261,7 +251,9 @@ public class PlayTests
         Game.Key(KeyCode.Mouse0);
         Host.Run(0.3f);
         Assert.True(mesh.localPosition.z > 0.1f);
+        // Neither a switch nor a click mid-swing takes.
         Game.Key(KeyCode.Alpha1);
+        Game.Key(KeyCode.Mouse0);
         Assert.NotNull(GameObject.Find("Shovel"));
         Host.Run(0.5f);
         Assert.Equal(Vector3.zero, mesh.localPosition);

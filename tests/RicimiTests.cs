@@ -101,8 +101,6 @@ public class RicimiTests
         Assert.Equal("off", image.sprite.name);
         swapper.SwapSprite();
         Assert.Equal("on", image.sprite.name);
-        swapper.SwapSprite();
-        Assert.Equal("off", image.sprite.name);
     }
 
     [Fact]

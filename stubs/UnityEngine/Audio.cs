@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio: AudioSource play state, AudioClip, and the AudioMixer that keeps the
-// floats set on it. Sound itself is a placeholder: clips have a name only.
+// floats set on it. Sound itself is a placeholder: clips are silent, with a name and a length.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -7,6 +7,8 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        // Seconds; 0 unless the scene gives one.
+        public float length { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -18,12 +20,38 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
+        private bool _playing;
+        private bool _paused;
+        private float _end;
+
+        // Sound runs in real time; a clip that does not loop ends after its length.
+        public bool isPlaying => _playing && (loop || Time.unscaledTime <= _end);
+
+        public void Play()
+        {
+            _playing = clip != null;
+            _paused = false;
+            _end = Time.unscaledTime + (clip != null ? clip.length : 0);
+        }
+
+        public void Stop() => _playing = _paused = false;
+
+        public void Pause()
+        {
+            if (!isPlaying) return;
+            _playing = false;
+            _paused = true;
+            _end -= Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (!_paused) return;
+            _playing = true;
+            _paused = false;
+            _end += Time.unscaledTime;
+        }
     }
 }
 

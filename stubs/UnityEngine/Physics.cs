@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics: colliders are world axis-aligned boxes, rays and box casts, Rigidbody
 // gravity and forces, landing on colliders, CharacterController.Move and the trigger and collision
-// messages. No rotation of boxes, no friction.
+// messages. Boxes stay axis-aligned (only their centers turn with the object), no friction.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             Vector3 s = transform.localScale;
             Vector3 half = new Vector3(size.x * s.x, size.y * s.y, size.z * s.z) * 0.5f;
-            Vector3 c = transform.position + new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
+            Vector3 c = transform.position + transform.rotation * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
             min = c - half;
             max = c + half;
         }

@@ -78,12 +78,15 @@ namespace UnityEngine.UI
         private float _value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
 
         public float value
         {
             get => _value;
             set
             {
+                value = Mathf.Clamp(value, minValue, maxValue);
                 if (_value == value) return;
                 _value = value;
                 onValueChanged.Invoke(value);
