@@ -83,8 +83,7 @@ public class DataTests
     {
         WithPrefsFolder(() =>
         {
-            var mixer = (AudioMixer)typeof(OptionsManager).GetField("audioMixer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .GetValue(OptionsManager.I);
+            var mixer = Game.Field<AudioMixer>(OptionsManager.I, "audioMixer");
             float Master()
             {
                 mixer.GetFloat("Volume_Master", out float value);

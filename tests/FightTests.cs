@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using BelviLin.FirstPersonController;
 using Roots.EvilRoot;
 using Roots.Inventory;
@@ -13,9 +12,6 @@ using Xunit;
 // Evil roots, the boss, the player's health, parcels and the exit screens.
 public class FightTests
 {
-    private static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
     private static EvilRootController EvilRoot => Object.FindObjectOfType<EvilRootController>();
 
     // Pulls the root ahead with every regrowth of its spot set to turn evil.
@@ -34,20 +30,20 @@ public class FightTests
         GrowEvilRoot();
         EvilRootController root = EvilRoot;
         Assert.True(root.transform.position.y < -0.8f);
-        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.growing, 6);
+        Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.growing, 6);
         Assert.Equal(-0.8f, root.transform.position.y, 3);
         Assert.Null(GameObject.Find("Health"));
-        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
+        Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
         Assert.Equal(1f, GameObject.Find("Healthbar").GetComponent<Image>().fillAmount);
         Host.Run(1.3f);
         Assert.Equal(0f, root.transform.position.y, 3);
-        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.battle, 2);
+        Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.battle, 2);
 
         float distance = Vector3.Distance(root.transform.position, Game.Player.transform.position);
         Host.Run(0.2f);
         Assert.True(Vector3.Distance(root.transform.position, Game.Player.transform.position) < distance);
         Game.Until(() => Game.Text("HealthText") == "Bruised", 3);
-        Assert.Equal(EvilRootState.dead, Field<EvilRootState>(root, "currentState"));
+        Assert.Equal(EvilRootState.dead, Game.Field<EvilRootState>(root, "currentState"));
         Host.Run(1.1f);
         Assert.False(root);
     }
@@ -56,15 +52,15 @@ public class FightTests
     public void ToolKillsAnEvilRootAndItsSpotRegrows()
     {
         GrowEvilRoot();
-        Game.Until(() => Field<EvilRootState>(EvilRoot, "currentState") == EvilRootState.growing, 6);
+        Game.Until(() => Game.Field<EvilRootState>(EvilRoot, "currentState") == EvilRootState.growing, 6);
         Game.Player.transform.position = new Vector3(0, 1, 1.5f);
         Game.Own(InventoryItemType.FartCannon);
         Game.Key(KeyCode.Alpha3);
         Host.Run(0.3f);
         Game.Key(KeyCode.Mouse0);
         Host.Run(0.5f);
-        Assert.Equal(EvilRootState.dead, Field<EvilRootState>(EvilRoot, "currentState"));
-        Assert.Equal(1, Field<int>(GameManager.instance, "_eveilDefeted"));
+        Assert.Equal(EvilRootState.dead, Game.Field<EvilRootState>(EvilRoot, "currentState"));
+        Assert.Equal(1, Game.Field<int>(GameManager.instance, "_eveilDefeted"));
         Host.Run(1.1f);
         Assert.Null(EvilRoot);
         Game.Until(() => EvilRoot != null, 8);
@@ -75,7 +71,7 @@ public class FightTests
     {
         GrowEvilRoot();
         EvilRootController root = EvilRoot;
-        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.growing, 6);
+        Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.growing, 6);
         Game.Player.transform.position = new Vector3(-1.5f, 1, 3);
         Game.Turn(45, 0);
         // Where the shovel's box would reach if it did not turn with the player.
@@ -86,10 +82,10 @@ public class FightTests
         Host.Run(0.3f);
         Game.Key(KeyCode.Mouse0);
         Host.Run(0.3f);
-        Assert.Equal(3, Field<int>(root, "currentHealth"));
-        Assert.Equal(4, Field<int>(behind, "currentHealth"));
+        Assert.Equal(3, Game.Field<int>(root, "currentHealth"));
+        Assert.Equal(4, Game.Field<int>(behind, "currentHealth"));
 
-        Game.Until(() => Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
+        Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
         Host.Frame();
         Assert.Equal(0.75f, root.GetComponentInChildren<Image>().fillAmount);
     }
@@ -139,7 +135,7 @@ public class FightTests
         Host.Run(0.3f);
         Game.Key(KeyCode.Mouse0);
         Host.Run(0.1f);
-        Assert.Equal(18, Field<int>(game.bossScript, "health"));
+        Assert.Equal(18, Game.Field<int>(game.bossScript, "health"));
         for (int i = 0; i < 8; i++) game.bossScript.Damage(2);
         Assert.Null(GameObject.Find("WinScreen"));
         game.bossScript.Damage(2);

@@ -121,6 +121,10 @@ internal static class Game
 
     public static string Text(string name) => GameObject.Find(name)?.GetComponent<TMP_Text>().text;
 
+    // A private field of a script, as the inspector would show it.
+    public static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
     public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     public static GameObject Player => GameObject.FindWithTag("Player");
