@@ -90,14 +90,15 @@ public class BossRoot : MonoBehaviour
     /// </summary>
     public void Damage(int amount)
     {
+        // A defeated boss takes no more hits.
+        if (health <= 0) return;
         soundPlayer.PlaySound(SoundType.PlayerDmg);
         health -= amount;
 
         if (health > 0)
             return;
 
-        // The object lives one more second so the defeat sound can play; further hits in that
-        // second call BossRootDefeated again.
+        // The object lives one more second so the defeat sound can play.
         GameManager.instance.BossRootDefeated();
         soundPlayer.PlaySound(SoundType.eRootDefeat);
         Destroy(gameObject, 1);

@@ -57,7 +57,7 @@ public class ThrowablePackage : Interactable
         }
         else if(packageState == PackageState.collected)
         {
-            _interactionUI.UpdateNotation("E - throw");
+            _interactionUI.UpdateNotation("E - pick up");
             SwitchState(PackageState.thrown);
             gameObject.GetComponent<Rigidbody>().useGravity = true;
             // The push is 2 * 20 * 100 = 4000 along the camera's forward, applied in a single

@@ -37,6 +37,14 @@ public class CoreTests
         BelviLinSceneManager.I.UnloadScene();
         Host.Frame();
         Assert.Equal(3, loaded.Count);
+
+        // A single load leaves no scene to step back to.
+        BelviLinSceneManager.I.LoadScene(new SceneData { sceneName = "Game" });
+        Host.Frame();
+        BelviLinSceneManager.I.UnloadScene();
+        Host.Frame();
+        Assert.True(GameManager.instance);
+        Assert.Equal(4, loaded.Count);
     }
 
     [Fact]

@@ -61,6 +61,8 @@ public class FightTests
         Host.Run(0.5f);
         Assert.Equal(EvilRootState.dead, Game.Field<EvilRootState>(EvilRoot, "currentState"));
         Assert.Equal(1, Game.Field<int>(GameManager.instance, "_eveilDefeted"));
+        EvilRoot.DealDamangeToRoot(1);
+        Assert.Equal(1, Game.Field<int>(GameManager.instance, "_eveilDefeted"));
         Host.Run(1.1f);
         Assert.Null(EvilRoot);
         Game.Until(() => EvilRoot != null, 8);
@@ -88,6 +90,13 @@ public class FightTests
         Game.Until(() => Game.Field<EvilRootState>(root, "currentState") == EvilRootState.spawning, 4);
         Host.Frame();
         Assert.Equal(0.75f, root.GetComponentInChildren<Image>().fillAmount);
+
+        // Killed after its stomp, before the battle starts.
+        Host.Run(1.3f);
+        root.DealDamangeToRoot(3);
+        System.Threading.Thread.Sleep(700);
+        Host.Frame();
+        Assert.Equal(EvilRootState.dead, Game.Field<EvilRootState>(root, "currentState"));
     }
 
     [Fact]
@@ -193,9 +202,13 @@ public class FightTests
         Assert.Equal("Bruised", Game.Text("HealthText"));
         Assert.Equal("Bruised", icon.sprite.name);
         Assert.Equal(Color.Lerp(Color.red, Color.green, 2 / 3f), icon.color);
-        Assert.NotNull(GameObject.Find("DamageIndicator"));
         Assert.True(hurt.isPlaying);
-        Host.Run(0.6f);
+        Image flash = Game.Find<Image>("DamageIndicator");
+        Host.Frame();
+        Assert.True(flash.color.a > 0.9f);
+        Host.Run(0.2f);
+        Assert.InRange(flash.color.a, 0.3f, 0.7f);
+        Host.Run(0.4f);
         Assert.Null(GameObject.Find("DamageIndicator"));
         Assert.False(hurt.isPlaying);
 

@@ -27,6 +27,8 @@ namespace SoundPlayer
             InitializeDictionaries();
         }
         
+#if UNITY_EDITOR
+        // Test input for the editor only; E is also the interact key.
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.E))
@@ -34,6 +36,7 @@ namespace SoundPlayer
                 PlaySound(SoundType.Gun02);
             }
         }
+#endif
 
         public void PlaySound(SoundType type)
         {

@@ -58,6 +58,7 @@ namespace BelviLin.Scene
             {
                 return;
             }
+            _isLoading = true;
             if (sceneData.loadAdditionally)
             {
                 UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneData.sceneName, LoadSceneMode.Additive);
@@ -67,8 +68,9 @@ namespace BelviLin.Scene
                 UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneData.sceneName);
             }
             
-            // Keeps one step of history, so UnloadScene can step back once.
-            _lastSceneDataToLoad = _currentSceneDataToLoad;
+            // Keeps one step of history, so UnloadScene can step back once; a single load replaces
+            // every scene, so there is nothing to step back to.
+            _lastSceneDataToLoad = sceneData.loadAdditionally ? _currentSceneDataToLoad : null;
             _currentSceneDataToLoad = sceneData;
         }
 

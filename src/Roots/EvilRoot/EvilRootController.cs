@@ -147,6 +147,8 @@ public class EvilRootController: MonoBehaviour {
 
     void EnterBattleMode()
     {
+        // A root killed while spawning stays dead.
+        if(currentState == EvilRootState.dead) return;
         currentState = EvilRootState.battle;
         OnEnterBattleMode.Invoke();
     }
@@ -159,7 +161,8 @@ public class EvilRootController: MonoBehaviour {
         // maximum.
         currentHealth = Mathf.Clamp(newCurrentHealth, 0, health);
 
-        if(currentHealth == 0) {
+        // A dead root is not killed again while it lingers.
+        if(currentHealth == 0 && currentState != EvilRootState.dead) {
             KillRoot();
         }
     }

@@ -39,7 +39,7 @@ namespace Roots.EvilRoot {
             int seconds = (int) timerValue;
             int millisec = (int) ((timerValue - seconds) * 100f);
 
-            timerLabel.text = seconds + ":" + millisec;
+            timerLabel.text = seconds + ":" + millisec.ToString("00");
         }
 
         /// <summary>

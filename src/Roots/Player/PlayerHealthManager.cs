@@ -90,7 +90,7 @@ public class PlayerHealthManager: MonoBehaviour {
 
         Image img = damageIndicator.GetComponent<Image>();
 
-        DOTween.To(a => img.color = new Color32(255, 0, 0, BitConverter.GetBytes(a)[0]), 1f, 0f, 0.5f)
+        DOTween.To(a => img.color = new Color32(255, 0, 0, (byte)(a * 255)), 1f, 0f, 0.5f)
             .OnComplete(() => damageIndicator.gameObject.SetActive(false));
         currentPlayerHealth -= 1;
         UpdateUI();
